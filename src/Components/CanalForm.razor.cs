@@ -1,4 +1,3 @@
-using MyApp.BlazorServer.Abstractions.Plugin;
 using Microsoft.AspNetCore.Components.Forms;
 using System.Linq.Expressions;
 using Blazored.FluentValidation;

@@ -1,4 +1,3 @@
-using MyApp.Application.Features.CanalFeatures.Commands.AltaCanal;
 using MyApp.Application.Features.PaisFeatures.Projections;
 using MyApp.BlazorServer.Abstractions.ViewControllers;
 using MyApp.Canals.StdFormPlugin.Data.Models;

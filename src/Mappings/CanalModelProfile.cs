@@ -1,4 +1,5 @@
 using AutoMapper;
+using MyApp.Application.Features.PaisFeatures.Projections;
 using MyApp.Canals.StdFormPlugin.Data.Models;
 using MyApp.Canals.StdFormPlugin.Data.Requests;
 using MyApp.Domain.Entities;
@@ -14,6 +15,7 @@ namespace MyApp.Canals.StdFormPlugin.Mappings
         public CanalModelProfile()
         {
             CreateMap<Canal, CanalModel>();
+            CreateMap<Pais, PaisMinimalRes>();
             CreateMap<CanalModel, AltaCanalReq>();
             CreateMap<CanalModel, ModificarCanalReq>();
         }

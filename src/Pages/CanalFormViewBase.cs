@@ -37,12 +37,12 @@ namespace MyApp.Canals.StdFormPlugin.Pages
                     // repeated clone parameter also throws, because the joined value is not a
                     // single boolean.
                     FormAction = Convert.ToBoolean(_clone)
-                        ? FormAction.Copia
-                        : FormAction.Modifica;
+                        ? FormAction.Clonar
+                        : FormAction.Modificar;
                 }
                 else
                 {
-                    FormAction = FormAction.Modifica;
+                    FormAction = FormAction.Modificar;
                 }
             }
         }

@@ -1,4 +1,3 @@
-using MyApp.BlazorServer.Abstractions.Enums;
 using MyApp.BlazorServer.Abstractions.ViewControllers;
 using MyApp.Canals.StdFormPlugin.Data.Models;
 using MyApp.Common.Enums;

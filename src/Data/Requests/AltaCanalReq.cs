@@ -3,7 +3,6 @@ using MyApp.Common.Enums;
 using Microsoft.AspNetCore.Components;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Localization;
-using MyApp.Application.Dtos.Entities;
 using MyApp.Application.Infrastructure.Interfaces.Commands;
 using MyApp.Canals.StdFormPlugin.Data.Responses;
 using MyApp.Common.Wrapper;

@@ -1,9 +1,6 @@
 using FluentValidation;
-using MyApp.Application.Features.CanalFeatures.Commands;
-using MyApp.Application.Features.TercerFeatures.Projections;
 using MyApp.Canals.StdFormPlugin.Data.Models;
 using MyApp.Common.Enums;
-using MyApp.CompositionRoot.Resources;
 
 namespace MyApp.Canals.StdFormPlugin.Data.ValidateRules;
 
