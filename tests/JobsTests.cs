@@ -50,7 +50,7 @@ public class JobsTests : CanalsTestBase
         var canal = Canals().Single(c => c.CodiEmpresa == 1);
         Assert.Equal(10, canal.CodiCanal);
         Assert.EndsWith($"/canal_form/{canal.Id}", Navigation.Uri);
-        Assert.Equal("Registre desat correctament!", cut.Find(".toast").TextContent.Trim());
+        Assert.Equal("Operació realitzada correctament!", cut.Find(".toast").TextContent.Trim());
         Assert.True(Actiu(cut, "Eliminar"));
         Assert.False(Actiu(cut, "Guardar"));
     }
@@ -89,7 +89,7 @@ public class JobsTests : CanalsTestBase
 
         cut.WaitForAssertion(() => Assert.True(Actiu(cut, "Eliminar")));
         Assert.Equal("Canal set", Canals().Single(c => c.Id == id).NomCanal);
-        Assert.Equal("Registre desat correctament!", cut.Find(".toast").TextContent.Trim());
+        Assert.Equal("Operació realitzada correctament!", cut.Find(".toast").TextContent.Trim());
         Assert.False(Actiu(cut, "Guardar"));
     }
 
@@ -127,7 +127,7 @@ public class JobsTests : CanalsTestBase
 
         cut.WaitForAssertion(() => Assert.EndsWith("/canals?reloadSettings=true", Navigation.Uri));
         Assert.DoesNotContain(Canals(), c => c.Id == id);
-        Assert.Equal("Registre desat correctament!", cut.Find(".toast").TextContent.Trim());
+        Assert.Equal("Operació realitzada correctament!", cut.Find(".toast").TextContent.Trim());
     }
 
     [Fact]

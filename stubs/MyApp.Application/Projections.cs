@@ -55,7 +55,7 @@ namespace MyApp.Application.Infrastructure.DbMessages
     {
         public static string GetDbMessageMap(int dbResult) => dbResult switch
         {
-            > 0 => "Registre desat correctament!",
+            > 0 => "Operació realitzada correctament!",
             0 => "Registre no trobat!",
             -1 => "Registre invàlid, revisa els camps!",
             _ => "Error de base de dades!",
