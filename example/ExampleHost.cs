@@ -1,3 +1,4 @@
+// The example host's part: its registrations and database, with the sign-in and session stand-ins.
 using System.Security.Claims;
 using System.Text.Encodings.Web;
 using Dotnetsvcs.DbCtx.Abstractions;

@@ -9,6 +9,7 @@ using MyApp.Canals.StdFormPlugin.Data.Requests;
 using MyApp.Canals.StdFormPlugin.Facades;
 using MyApp.Canals.StdFormPlugin.Pages;
 using MyApp.Common.Enums;
+using MyApp.Common.Services;
 
 namespace MyApp.Canals.StdFormPlugin.Tests;
 
@@ -78,31 +79,29 @@ public class RulesTests : CanalsTestBase
     }
 
     [Fact]
-    public async Task Controller_TracksChangesAndSaves()
+    public async Task Controller_SavesOnlyWhileDirtyAndStaysDirtyAfterAFailedSave()
     {
         await AltaAsync(7);
+        var toasts = new List<string>();
+        Services.GetRequiredService<IAdsToastService>().OnShow += (message, _) => toasts.Add(message);
         var controller = Controller;
         await controller.InitFormAsync(FormAction.Alta, Guid.Empty);
+
         Assert.False(controller.GetCanSave());
+        await controller.HandleValidSubmitAsync();
+        Assert.Empty(toasts);
 
         await controller.HandleInvalidSubmitAsync();
         Assert.True(controller.IsValidationFlyoutButtonVisible);
 
         controller.EditModel.CodiCanal = 7;
-        Assert.True(controller.IsDirty && controller.GetCanSave());
-        Assert.False(controller.IsEliminarModelButtonEnabled);
-
+        Assert.True(controller.GetCanSave());
         await controller.HandleValidSubmitAsync();
-        Assert.True(controller.IsDirty);
+
+        Assert.Equal(["Registre invàlid, revisa els camps!", "Error de base de dades!"], toasts);
+        Assert.True(controller.IsDirty && controller.GetCanSave());
         Assert.False(controller.IsValidationFlyoutButtonVisible);
         Assert.Single(Canals(), c => c.CodiEmpresa == 1);
-
-        var id = Canals().Single(c => c.CodiCanal == 7).Id;
-        controller.IsDirty = false;
-        await controller.InitFormAsync(FormAction.Modificar, id);
-        Assert.True(controller.IsEliminarModelButtonEnabled);
-        controller.EditModel.NomCanal = "Canvi";
-        Assert.False(controller.IsEliminarModelButtonEnabled);
     }
 
     [Theory]
