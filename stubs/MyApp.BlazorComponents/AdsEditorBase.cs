@@ -12,7 +12,7 @@ public abstract class AdsEditorBase : ComponentBase
 
     /// <summary>Raises changed with the typed value, when the text converts to it.</summary>
     protected static Task ChangeAsync<T>(EventCallback<T> changed, ChangeEventArgs e)
-        => BindConverter.TryConvertTo<T>(e.Value?.ToString(), CultureInfo.InvariantCulture, out var value)
+        => BindConverter.TryConvertTo<T>(e.Value, CultureInfo.InvariantCulture, out var value)
             ? changed.InvokeAsync(value!)
             : Task.CompletedTask;
 }
