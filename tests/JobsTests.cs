@@ -107,7 +107,7 @@ public class JobsTests : CanalsTestBase
 
         cut.WaitForAssertion(() => Assert.Equal([7, 8], Canals().Where(c => c.CodiEmpresa == 1).Select(c => c.CodiCanal)));
         Assert.All(Canals().Where(c => c.CodiEmpresa == 1), c => Assert.Equal("Canal 7", c.NomCanal));
-        Assert.Contains(Canals().Single(c => c.CodiCanal == 7).Id, Canals().Select(c => c.Id));
+        Assert.Equal(id, Canals().Single(c => c.CodiCanal == 7).Id);
     }
 
     [Fact]
