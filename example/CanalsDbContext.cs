@@ -6,7 +6,7 @@ namespace MyApp.Canals.Example;
 
 /// <summary>
 /// The example's database. A channel's country, VAT type and creditor are optional: "" or 0 means
-/// none, so the database keeps no foreign key constraint on them and loads them by left join.
+/// none, so the connection string turns off SQLite's foreign key checks and they load by left join.
 /// </summary>
 public class CanalsDbContext(DbContextOptions<CanalsDbContext> options) : DbContext(options)
 {

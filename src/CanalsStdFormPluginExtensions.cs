@@ -9,7 +9,7 @@ namespace MyApp.Canals.StdFormPlugin;
 
 /// <summary>
 /// Registration of the plugin, called by the host: handlers, mappings, validators, facade and the
-/// form controller, one per circuit.
+/// form controller, a new one for every form.
 /// </summary>
 public static class CanalsStdFormPluginExtensions
 {
@@ -19,7 +19,7 @@ public static class CanalsStdFormPluginExtensions
         services.AddAutoMapper(typeof(CanalModelProfile));
         services.AddValidatorsFromAssemblyContaining<CanalValidateRules>();
         services.AddScoped<ICanalFormFacade, CanalFormFacade>();
-        services.AddScoped<ICanalFormController, CanalFormController>();
+        services.AddTransient<ICanalFormController, CanalFormController>();
         return services;
     }
 }

@@ -5,6 +5,7 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using MyApp.Canals.Example;
+using MyApp.Canals.StdFormPlugin.Components;
 using MyApp.Canals.StdFormPlugin.Controllers;
 using MyApp.Canals.StdFormPlugin.Data.Requests;
 using MyApp.Canals.StdFormPlugin.Pages;
@@ -32,7 +33,8 @@ public abstract class CanalsTestBase : BunitContext
         Services.CreaBaseDadesAsync().GetAwaiter().GetResult();
     }
 
-    protected CanalFormController Controller => (CanalFormController)Services.GetRequiredService<ICanalFormController>();
+    /// <summary>The controller of the form last opened.</summary>
+    protected CanalFormController Controller { get; private set; } = null!;
     protected IMediator Mediator => Services.GetRequiredService<IMediator>();
     protected NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
 
@@ -55,6 +57,7 @@ public abstract class CanalsTestBase : BunitContext
     {
         Navigation.NavigateTo(uri);
         var cut = Render<CanalFormView>(p => p.Add(x => x.Id, id));
+        Controller = (CanalFormController)cut.FindComponent<CanalForm>().Instance.Controller;
         cut.WaitForState(() => Navigation.Uri.Contains("/canals") || (Controller.ClasseTercerEnumDataSource != null && !Controller.IsLoadingForm));
         return cut;
     }

@@ -151,6 +151,22 @@ public class JobsTests : CanalsTestBase
     }
 
     [Fact]
+    public async Task FormDespresDUnTancamentBrut_OpensClean()
+    {
+        var id = await AltaAsync(7);
+        var cut = Obrir($"/canal_form/{id}", id);
+        Canvia(cut, "nomcanal_textbox", "Canvi");
+        cut.Find("button[name=Tancar]").Click();
+        cut.Find(".modal .btn-primary").Click();
+
+        cut = Obrir("/canal_form/");
+
+        Assert.Empty(cut.FindAll(".modal"));
+        Assert.False(Actiu(cut, "Guardar"));
+        Assert.False(Actiu(cut, "Eliminar"));
+    }
+
+    [Fact]
     public void Toolbar_FoldsTheGroupsAndTogglesTheErrorsFlyout()
     {
         var cut = Obrir("/canal_form/");

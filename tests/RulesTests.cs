@@ -84,8 +84,8 @@ public class RulesTests : CanalsTestBase
         await AltaAsync(7);
         var toasts = new List<string>();
         Services.GetRequiredService<IAdsToastService>().OnShow += (message, _) => toasts.Add(message);
+        Obrir("/canal_form/");
         var controller = Controller;
-        await controller.InitFormAsync(FormAction.Alta, Guid.Empty);
 
         Assert.False(controller.GetCanSave());
         await controller.HandleValidSubmitAsync();
