@@ -2,6 +2,7 @@ using Bunit;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using MyApp.Canals.Example;
+using MyApp.Canals.StdFormPlugin.Data.Requests;
 using MyApp.Domain.Entities;
 using MyApp.Canals.StdFormPlugin.Pages;
 using Microsoft.AspNetCore.Components;
@@ -91,6 +92,14 @@ public class JobsTests : CanalsTestBase
         Assert.Equal("Canal set", Canals().Single(c => c.Id == id).NomCanal);
         Assert.Equal("Operació realitzada correctament!", cut.Find(".toast").TextContent.Trim());
         Assert.False(Actiu(cut, "Guardar"));
+
+        Canvia(cut, "nomcanal_textbox", "Canal vuit");
+        await Mediator.Send(new EliminarCanalReq { CodiEmpresa = 1, CodiCanal = 7 });
+        cut.Find("button[name=Guardar]").Click();
+
+        cut.WaitForAssertion(() => Assert.Equal("Registre no trobat!", cut.Find(".toast").TextContent.Trim()));
+        Assert.Equal("Canal vuit", Valor(cut, "nomcanal_textbox"));
+        Assert.True(Actiu(cut, "Guardar"));
     }
 
     [Fact]

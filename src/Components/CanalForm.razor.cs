@@ -401,7 +401,7 @@ public class CanalForm: CanalFormBase
         builder.AddComponentParameter(3, "DropDownVisibleChanged", EventCallback.Factory.Create<bool>(this, onDropDownVisibleChanged));
         // The display format joins the first two values shown in the list; the code and name
         // columns from ListColumns are used.
-        builder.AddComponentParameter(4, "TextFieldName", "{0} {1}");
+        builder.AddComponentParameter(4, "EditFormat", "{0} {1}");
         if (withReadOnly)
         {
             builder.AddComponentParameter(5, "ReadOnly", Controller.GetIsFormReadOnly());

@@ -249,12 +249,13 @@ public class CanalFormController: ICanalFormController {
 
 
 	/// <summary>
-	/// The old model's change handler is not removed here, and a null result leaves EditModel null.
+	/// The old model's change handler is not removed here, and a null result keeps the current EditModel.
 	/// </summary>
 	private async Task RefreshModelModificatAsync(Guid id) {
-		this.EditModel = await _facade.InitModificarModelAsync(id);
+		var model = await _facade.InitModificarModelAsync(id);
 
-		if(this.EditModel != null) {
+		if(model != null) {
+			this.EditModel = model;
 			this.EditModel.PropertyChanged += OnViewModelPropertyChangedEventHandler;
 		}
 	}
@@ -348,10 +349,12 @@ public class CanalFormController: ICanalFormController {
 		}//Modificar
 		else {
 			dbResult = await ModificarModelHandlerAsync();
-			// The record is reloaded even after a failed update, which drops the user's unsaved
-			// edits, and the form state is read again from the stored data.
-			await RefreshModelModificatAsync(EditModel.Id);
-			RefreshRootModel();
+			// The record is reloaded only after a successful update, so a failed one keeps the
+			// user's unsaved edits for a retry.
+			if(dbResult.Succeeded) {
+				await RefreshModelModificatAsync(EditModel.Id);
+				RefreshRootModel();
+			}
 		}
 		DisplayToast(dbResult);
 		// Only a successful save clears dirty and enables delete again; on failure the form stays
