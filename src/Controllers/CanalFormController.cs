@@ -102,7 +102,7 @@ public class CanalFormController: ICanalFormController {
 
 	/* Inicilització del formulari */
 	public async Task<bool> ValidaRegistreExisteixPerSessioAsync(Guid id) {
-		return await _facade.ValiadRegistreExisteixPerSessioAsync(id);
+		return await _facade.ValidaRegistreExisteixPerSessioAsync(id);
 	}
 
 	/// <summary>

@@ -90,7 +90,7 @@ public class CanalFormFacade : BaseFacade, ICanalFormFacade
     /// Comprova si existeix el registre amb id donat per aquesta
     /// empresa de la sessio actual.
     /// </summary>
-    public async Task<bool> ValiadRegistreExisteixPerSessioAsync(Guid id)
+    public async Task<bool> ValidaRegistreExisteixPerSessioAsync(Guid id)
     {
         // The lookup is scoped to the session company, so an id belonging to another company
         // answers false.

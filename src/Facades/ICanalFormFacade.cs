@@ -14,7 +14,7 @@ namespace MyApp.Canals.StdFormPlugin.Facades;
 /// </summary>
 public interface ICanalFormFacade : IAltaFormFacade<AltaCanalRes, CanalModel>, IModificarFormFacade<ModificarCanalRes, CanalModel>, IEliminarFormFacade<EliminarCanalRes, CanalModel>
 {
-    Task<bool> ValiadRegistreExisteixPerSessioAsync(Guid id);
+    Task<bool> ValidaRegistreExisteixPerSessioAsync(Guid id);
     Task<CanalModel> InitAltaModelAsync();
     /// <summary>
     /// Loads the existing channel by id for editing.
