@@ -276,9 +276,7 @@ public class CanalFormController: ICanalFormController {
 	/// failure.
 	/// </summary>
 	private void DisplayToast(Result<int> result) {
-		var toastModel = new ResultToastModel(result) {
-
-		};
+		var toastModel = new ResultToastModel(result);
 
 		_toastService.ShowToast(toastModel.ResultDescription, toastModel.AdsToastLevel);
 	}

@@ -110,8 +110,6 @@ public class CanalFormFacade : BaseFacade, ICanalFormFacade
     /// </summary>
     public async Task<CanalModel> InitAltaModelAsync()
     {
-        // Has no effect; the method awaits real work below.
-        await Task.CompletedTask;
         var director = new CanalModelDirector();
         var builder = new CanalModelBuilder();
             
@@ -228,13 +226,12 @@ public class CanalFormFacade : BaseFacade, ICanalFormFacade
     public async Task<Result<EliminarCanalRes>> EliminarModelAsync(CanalModel model)
     {
         // The company code comes from the session, not from the model, so a delete never targets
-        // another company's channel. CodiCanal is asserted non-null and must be set before this
-        // call.
+        // another company's channel.
         return await _mediator.Send(
             new EliminarCanalReq()
             {
                 CodiEmpresa = sessioDto.CodiEmpresa,
-                CodiCanal = model.CodiCanal!
+                CodiCanal = model.CodiCanal
             }
         );
     }

@@ -117,7 +117,7 @@ namespace MyApp.Canals.StdFormPlugin.Queries
         /// value matches, the result is null despite the null-forgiving operator.
         /// </summary>
         private ClasseTercerTypeWrapper GetCanalClasse(Canal entity)
-            => Enum.GetValues(typeof(ClasseTercerEnum)).OfType<ClasseTercerEnum>()
+            => Enum.GetValues<ClasseTercerEnum>()
                 .Select(t => new ClasseTercerTypeWrapper
                 {
                     Type = t,

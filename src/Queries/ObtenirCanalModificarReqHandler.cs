@@ -113,7 +113,7 @@ namespace MyApp.Canals.StdFormPlugin.Queries
         /// null even though the operator suppresses the warning.
         /// </summary>
         private ClasseTercerTypeWrapper GetCanalClasse(Canal entity)
-            => Enum.GetValues(typeof(ClasseTercerEnum)).OfType<ClasseTercerEnum>()
+            => Enum.GetValues<ClasseTercerEnum>()
                 .Select(t => new ClasseTercerTypeWrapper
                 {
                     Type = t,
