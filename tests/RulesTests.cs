@@ -13,7 +13,7 @@ using MyApp.Common.Services;
 
 namespace MyApp.Canals.StdFormPlugin.Tests;
 
-/// <summary>The rules, branches and error paths the jobs rest on.</summary>
+/// <summary>The rules and error paths under the form: handlers, controller, view, model and builder.</summary>
 public class RulesTests : CanalsTestBase
 {
     [Fact]

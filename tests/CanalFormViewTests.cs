@@ -9,8 +9,8 @@ using Microsoft.AspNetCore.Components;
 
 namespace MyApp.Canals.StdFormPlugin.Tests;
 
-/// <summary>One test a job, through the rendered page.</summary>
-public class JobsTests : CanalsTestBase
+/// <summary>What a user does on the form, through the rendered page.</summary>
+public class CanalFormViewTests : CanalsTestBase
 {
     private static string Valor(IRenderedComponent<CanalFormView> cut, string name) => cut.Find($"[name={name}]").GetAttribute("value") ?? "";
     private static string Seleccio(IRenderedComponent<CanalFormView> cut, string name)
